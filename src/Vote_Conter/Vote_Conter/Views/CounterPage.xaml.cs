@@ -19,7 +19,6 @@ namespace Vote_Conter.Views
             this.Entry_Name = new ObservableCollection<EntryViewModel>();
             Entry_Name.Add(new EntryViewModel
                 {
-                    Name = "Enter Name",
             });
             lstView.ItemsSource = this.Entry_Name;
 
@@ -32,7 +31,6 @@ namespace Vote_Conter.Views
         {
             Entry_Name.Add(new EntryViewModel
             {
-                Name = "Enter Name",
             });
             lstView.ItemsSource = this.Entry_Name;
 
