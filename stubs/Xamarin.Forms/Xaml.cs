@@ -54,6 +54,7 @@ namespace Xamarin.Forms.Xaml
             root = root ?? Activator.CreateInstance(TypeOf(xaml.Name));
             Fill(root, xaml);
             ((Element)root).NameScope = names;
+            ((Element)root).ApplyBindings();
             return root;
         }
 
@@ -150,7 +151,6 @@ namespace Xamarin.Forms.Xaml
             {
                 child.Parent = parent;
                 parent.LogicalChildren.Add(child);
-                child.ApplyBindings();
             }
         }
 
