@@ -74,25 +74,19 @@ namespace Vote_Conter.Views
 
         private void Proceed_Clicked(object sender, EventArgs e)
         {
-            {
-                AddNames.IsVisible = false;
-                VoteCounts.IsVisible = true;
-                ResultPage.IsVisible = false;
-                lstView.ItemsSource = Entry_PS;
-                var countPS = Entry_PS.Count;
-                lstView.HeightRequest = countPS * 50;
-                lstView2.ItemsSource = Entry_TT;
-                var countTT = Entry_TT.Count;
-                lstView2.HeightRequest = countTT * 50;
+            AddNames.IsVisible = false;
+            VoteCounts.IsVisible = true;
+            ResultPage.IsVisible = false;
+            lstView.ItemsSource = Entry_PS;
+            lstView.HeightRequest = Entry_PS.Count * 50;
+            lstView2.ItemsSource = Entry_TT;
+            lstView2.HeightRequest = Entry_TT.Count * 50;
 
-                lstView3.ItemsSource = Entry_BE;
-                var countBE = Entry_BE.Count;
-                lstView3.HeightRequest = countBE * 50;
+            lstView3.ItemsSource = Entry_BE;
+            lstView3.HeightRequest = Entry_BE.Count * 50;
 
-                lstView4.ItemsSource = Entry_ST;
-                var countST = Entry_ST.Count;
-                lstView4.HeightRequest = countST * 50;
-            }
+            lstView4.ItemsSource = Entry_ST;
+            lstView4.HeightRequest = Entry_ST.Count * 50;
         }
 
         public void AddClickedPS(object sender, EventArgs e)
@@ -236,8 +230,7 @@ namespace Vote_Conter.Views
             }
 
             lstView_PS.ItemsSource = Entry_PS;
-            var count = Entry_PS.Count;
-            lstView_PS.HeightRequest = (count * 45);
+            lstView_PS.HeightRequest = Entry_PS.Count * 45;
         }
         private void AddClick_BE(object sender, EventArgs e)
         {
@@ -257,8 +250,7 @@ namespace Vote_Conter.Views
             }
 
             lstView_BE.ItemsSource = Entry_BE;
-            var count = Entry_BE.Count;
-            lstView_BE.HeightRequest = (count * 45);
+            lstView_BE.HeightRequest = Entry_BE.Count * 45;
         }
         private void AddClick_TT(object sender, EventArgs e)
         {
@@ -278,8 +270,7 @@ namespace Vote_Conter.Views
             }
 
             lstView_TT.ItemsSource = Entry_TT;
-            var count = Entry_TT.Count;
-            lstView_TT.HeightRequest = (count * 45);
+            lstView_TT.HeightRequest = Entry_TT.Count * 45;
         }
         private void AddClick_ST(object sender, EventArgs e)
         {
@@ -299,8 +290,7 @@ namespace Vote_Conter.Views
             }
 
             lstView_ST.ItemsSource = Entry_ST;
-            var count = Entry_ST.Count;
-            lstView_ST.HeightRequest = (count * 45);
+            lstView_ST.HeightRequest = Entry_ST.Count * 45;
         }
     }
 }

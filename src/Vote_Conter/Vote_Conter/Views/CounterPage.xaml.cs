@@ -34,8 +34,7 @@ namespace Vote_Conter.Views
             });
             lstView.ItemsSource = this.Entry_Name;
 
-            int count = Entry_Name.Count;
-            lstView.HeightRequest = (count * 43);
+            lstView.HeightRequest = Entry_Name.Count * 43;
 
         }
 
